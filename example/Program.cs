@@ -21,39 +21,24 @@ public static class Program
         {
             var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             int frames = 1;
-            if (words.Length == 0 || words.Length > 1 && words[0] != "click" && !int.TryParse(words[1], out frames))
+            bool known = words.Length == 1 && words[0] == "key"
+                || words.Length == 2 && (words[0] == "click" || new[] { "left", "right", "wait" }.Contains(words[0]) && int.TryParse(words[1], out frames));
+            if (!known)
             {
                 Console.WriteLine("commands: click NAME, left N, right N, wait N, key");
                 continue;
             }
-            switch (words[0])
+            if (words[0] == "click")
             {
-                case "click":
-                    var button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => words.Length > 1 && b.gameObject.name == words[1]);
-                    if (button == null)
-                    {
-                        Console.WriteLine("no shown button is named " + (words.Length > 1 ? words[1] : "(none)"));
-                        continue;
-                    }
-                    button.onClick.Invoke();
-                    Run(1, 0, false);
-                    break;
-                case "left":
-                    Run(frames, -1, true);
-                    break;
-                case "right":
-                    Run(frames, 1, true);
-                    break;
-                case "wait":
-                    Run(frames, 0, false);
-                    break;
-                case "key":
-                    Run(1, 0, true);
-                    break;
-                default:
-                    Console.WriteLine("commands: click NAME, left N, right N, wait N, key");
+                var button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.name == words[1]);
+                if (button == null)
+                {
+                    Console.WriteLine("no shown button is named " + words[1]);
                     continue;
+                }
+                button.onClick.Invoke();
             }
+            Run(frames, words[0] == "left" ? -1 : words[0] == "right" ? 1 : 0, words[0] != "click" && words[0] != "wait");
             Show();
         }
     }
@@ -81,8 +66,11 @@ public static class Program
             "texts: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<Text>().Select(t => "\"" + t.text + "\""))
         };
         parts.AddRange(UnityEngine.Object.FindObjectsOfType<Image>().Select(i => $"meter {i.fillAmount:0.00}"));
-        parts.AddRange(UnityEngine.Object.FindObjectsOfType<Carpet>().Select(c => c.transform.position).Select(p => $"carpet ({p.x:0.00}, {p.y:0.00}, {p.z:0.00})"));
-        parts.AddRange(UnityEngine.Object.FindObjectsOfType<Carpet>().Select(c => $"heading {c.transform.eulerAngles.y:0}"));
+        foreach (var carpet in UnityEngine.Object.FindObjectsOfType<Carpet>())
+        {
+            var p = carpet.transform.position;
+            parts.Add($"carpet ({p.x:0.00}, {p.y:0.00}, {p.z:0.00}) | heading {carpet.transform.eulerAngles.y:0}");
+        }
         Console.WriteLine(string.Join(" | ", parts));
 
         var house = UnityEngine.Object.FindObjectsOfType<HouseGenerator>().FirstOrDefault();

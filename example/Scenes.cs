@@ -51,7 +51,7 @@ public static class Scenes
         carpet.tag = "Carpet";
         carpet.gameObject.AddComponent<Rigidbody>().useGravity = false;
         carpet.gameObject.AddComponent<Collider>().size = new Vector3(1.5f, 0.5f, 1.5f);
-        carpet.Renderer = MakeObject("CarpetMesh", null, Vector3.zero).AddComponent<CarpetRenderer>();
+        carpet.Renderer = new GameObject("CarpetMesh").AddComponent<CarpetRenderer>();
         carpet.Renderer.gameObject.AddComponent<MeshFilter>();
         carpet.PlayerCamera = MakeObject("Camera", null, new Vector3(HouseMiddle(house), 7, -16)).AddComponent<Camera>();
         carpet.PositionToTweenAtStart = MakeObject("CarpetStart", house.transform, new Vector3(HouseMiddle(house), 1, house.TileSize / 2)).transform;
@@ -61,8 +61,8 @@ public static class Scenes
 
         var manager = new GameObject("GameManager").AddComponent<GameManager>();
         manager.gameObject.AddComponent<AudioSource>();
-        manager.SoundMeterVaue = MakeObject("SoundMeter", null, Vector3.zero).AddComponent<Image>();
-        manager.TimeDisplay = MakeObject("TimeDisplay", null, Vector3.zero).AddComponent<Text>();
+        manager.SoundMeterVaue = new GameObject("SoundMeter").AddComponent<Image>();
+        manager.TimeDisplay = new GameObject("TimeDisplay").AddComponent<Text>();
         manager.Carpet = carpet;
     }
 
@@ -125,7 +125,7 @@ public static class Scenes
 
     static void BuildEndScreen()
     {
-        new GameObject("GoToMenu").AddComponent<GoToMenu>().EndText = MakeObject("EndText", null, Vector3.zero).AddComponent<Text>();
+        new GameObject("GoToMenu").AddComponent<GoToMenu>().EndText = new GameObject("EndText").AddComponent<Text>();
     }
 
     /// <summary>The house cell under a world position.</summary>

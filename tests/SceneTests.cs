@@ -21,6 +21,14 @@ public class SceneTests : EngineTest
         Load(1);
     }
 
+    // A Medium game with the carpet at the end of its fly-in.
+    static Carpet StartFlying()
+    {
+        StartGame(45, 1);
+        Frames(51);
+        return Find<Carpet>();
+    }
+
     static string EndText() => Find<GoToMenu>().EndText.text;
 
     [Fact]
@@ -73,9 +81,7 @@ public class SceneTests : EngineTest
     [Fact]
     public void CarpetFliesToItsStartThenTurnsWithTheAxisAndLaysItsTrail()
     {
-        StartGame(45, 1);
-        var carpet = Find<Carpet>();
-        Frames(51);
+        var carpet = StartFlying();
         Assert.True(Vector3.Distance(carpet.transform.position, carpet.PositionToTweenAtStart.position) < 0.1f);
         var start = carpet.transform.position;
         int vertices = carpet.Renderer.GetComponent<MeshFilter>().mesh.vertices.Length;
@@ -91,10 +97,8 @@ public class SceneTests : EngineTest
     [Fact]
     public void GrabbingTheSleeperStopsTheClockPlaysBothSoundsAndRewindsToTheEnd()
     {
-        StartGame(45, 1);
-        Frames(51);
+        var carpet = StartFlying();
         var bed = Find<TriggerBox>();
-        var carpet = Find<Carpet>();
         Assert.True(Vector3.Distance(bed.Hip.position, bed.transform.position) < 1, "the bed's Hip is its own sleeper's");
         carpet.transform.position = bed.transform.position;
         Engine.Step();
@@ -111,10 +115,8 @@ public class SceneTests : EngineTest
     [Fact]
     public void StruckVaseBreaksOnceOnWhatItHitsAndEachCarpetHitMakesNoise()
     {
-        StartGame(45, 1);
-        Frames(51);
+        var carpet = StartFlying();
         var vase = Find<BreakableObject_Vase>();
-        var carpet = Find<Carpet>();
         var meter = GameManager.Instance.SoundMeterVaue;
         var vaseStart = vase.transform.position;
         carpet.transform.position = vaseStart - new Vector3(0, 0, 1.2f);

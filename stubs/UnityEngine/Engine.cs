@@ -54,10 +54,7 @@ namespace UnityEngine
             _touching.Clear();
         }
 
-        static List<MonoBehaviour> Behaviours()
-        {
-            return objects.Where(o => o.Runs).SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
-        }
+        static MonoBehaviour[] Behaviours() => Object.FindObjectsOfType<MonoBehaviour>();
 
         static bool Receives(MonoBehaviour behaviour) => !behaviour.destroyed && behaviour.enabled && behaviour.gameObject.Runs;
 
@@ -121,7 +118,7 @@ namespace UnityEngine
 
         static void Simulate()
         {
-            foreach (var body in objects.Where(o => o.Runs).SelectMany(o => o.components).OfType<Rigidbody>().Where(b => !b.isKinematic).ToList())
+            foreach (var body in Object.FindObjectsOfType<Rigidbody>().Where(b => !b.isKinematic))
             {
                 if (body.useGravity)
                 {
@@ -130,7 +127,7 @@ namespace UnityEngine
                 body.transform.position += body.velocity * Time.deltaTime;
             }
 
-            var boxes = objects.Where(o => o.Runs).SelectMany(o => o.components).OfType<Collider>().Where(c => c.enabled)
+            var boxes = Object.FindObjectsOfType<Collider>().Where(c => c.enabled)
                 .Select(c => (collider: c, position: c.transform.position, body: c.GetComponent<Rigidbody>())).ToList();
             var touching = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < boxes.Count; i++)
