@@ -24,6 +24,7 @@ public class CarpetRenderer : MonoBehaviour
 
     Vector3[] _verts = new Vector3[4];
     private MeshFilter _meshFilter;
+    private Mesh _mesh;
 
     // Use this for initialization
     void Start()
@@ -43,6 +44,12 @@ public class CarpetRenderer : MonoBehaviour
     /// </summary>
     public void GenerateCarpet(List<CarpetPoint> points)
     {
+        // A new Mesh is made on every call, which happens every physics step, so the last one is
+        // freed.
+        if (_mesh != null)
+        {
+            Destroy(_mesh);
+        }
         Mesh m = new Mesh();
         m.name = "Carpet";
 
@@ -79,7 +86,7 @@ public class CarpetRenderer : MonoBehaviour
 
         m.triangles = tris;
 
-        // A new Mesh is allocated on every call, which happens every physics step.
         _meshFilter.mesh = m;
+        _mesh = m;
     }
 }

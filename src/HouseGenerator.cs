@@ -172,13 +172,16 @@ public class HouseGenerator : MonoBehaviour
         GameObject tileObjectsPrefab = GetTileObjectsPrefab(TileType.BEDROOM, 1);
         Vector3 tilePosition = transform.position + new Vector3(0.5f * TileSize * transform.localScale.x + x * TileSize * transform.localScale.x, 0, 0.5f * TileSize * transform.localScale.z + z * TileSize * transform.localScale.z);
         Quaternion tileRotation;
+        int angle;
         
         do
         {
             // Rerolls while the rotation is the one excluded for a border side the cell lies on,
-            // so a corner excludes two. eulerAngles reports 0 to 360, so -90 shows as 270.
-            tileRotation = Quaternion.Euler(0, Random.Range(0, 4) * 90, 0);
-        } while ((x == 0 && tileRotation.eulerAngles.y == 0) || (x == GridSize - 1 && tileRotation.eulerAngles.y == 180) || (z == 0 && tileRotation.eulerAngles.y == 270) || (z == GridSize - 1 && tileRotation.eulerAngles.y == 90));
+            // so a corner excludes two. The rolled whole angle is compared, as the one read back
+            // from the quaternion may be off by a little.
+            angle = Random.Range(0, 4) * 90;
+            tileRotation = Quaternion.Euler(0, angle, 0);
+        } while ((x == 0 && angle == 0) || (x == GridSize - 1 && angle == 180) || (z == 0 && angle == 270) || (z == GridSize - 1 && angle == 90));
 
         Instantiate(OneDoorTile, tilePosition, tileRotation, transform);
         if (tileObjectsPrefab != null)

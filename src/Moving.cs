@@ -157,7 +157,7 @@ public class Moving : MonoBehaviour
             // a hop every pi / MoveSinSpeed seconds.
             float multiplier = UseSinMovement ? MoveSinAmplitude * Mathf.Abs(Mathf.Sin(_moveSinAngle * MoveSinSpeed)) : 1;
 
-            RB3D.velocity = new Vector3(multiplier * Mathf.Sin(_rotationAngle) * speed * Time.deltaTime, RB3D.velocity.y, multiplier * Mathf.Cos(_rotationAngle) * speed * Time.deltaTime);
+            RB3D.velocity = new Vector3(multiplier * Mathf.Sin(_rotationAngle) * speed, RB3D.velocity.y, multiplier * Mathf.Cos(_rotationAngle) * speed);
 
             var magnitude = new Vector2(CameraOffset.x, CameraOffset.z).magnitude;
             var forward = new Vector3(Mathf.Sin(transform.eulerAngles.y * Mathf.Deg2Rad) * magnitude, CameraOffset.y, Mathf.Cos(transform.eulerAngles.y * Mathf.Deg2Rad) * magnitude);
@@ -198,8 +198,7 @@ public class Moving : MonoBehaviour
         _isTweening = true;
         person.gameObject.GetComponent<AudioSource>().Play();
         RB3D.velocity = Vector3.zero;
-        // Once this tween ends, _isTweening stays true because no completion callback is set.
-        LeanTween.move(gameObject, person, 0.2f * Time.deltaTime * 60);
+        LeanTween.move(gameObject, person, 0.2f * Time.deltaTime * 60).setOnComplete(OnTweenComplete);
     }
 
     void OnTweenComplete()

@@ -57,6 +57,8 @@ public class ScriptTests : EngineTest
         Assert.Equal(new[] { -1f, 1f, -1f, 1f, -1f, 1f }, mesh.vertices.Select(v => v.z));
         Assert.Equal(new[] { 0f, 0f, 1f, 1f, 2f, 2f }, mesh.vertices.Select(v => v.x));
         Assert.Equal(new[] { 0, 1, 2, 2, 1, 3, 2, 3, 4, 4, 3, 5, 0, 0, 0, 0, 0, 0 }, mesh.triangles);
+        trail.GenerateCarpet(points);
+        Assert.True(mesh == null, "the mesh of the last call is freed");
     }
 
     [Fact]
@@ -76,13 +78,23 @@ public class ScriptTests : EngineTest
         moving.PositionToTweenAtStart.position = new Vector3(0, 0, 5);
         moving.PlayerCamera = new GameObject("Camera").AddComponent<Camera>();
         moving.front = true;
-        moving.speed = 100;
 
         Frames(51);
         Assert.True(Vector3.Distance(snake.transform.position, new Vector3(0, 0, 5)) < 0.1f);
         Frames(50);
+        Assert.InRange(snake.transform.position.z, 5 + moving.speed - 0.5f, 5 + moving.speed + 0.5f);
         Assert.Equal(snake.transform.position.z, moving.bones[1].position.z);
-        Assert.True(moving.bones[2].position.z > 1, "the bone behind the head follows its path");
+        Assert.True(moving.bones[2].position.z > 6, "the bone behind the head follows its path");
+
+        var person = new GameObject("Person");
+        person.AddComponent<AudioSource>();
+        person.transform.position = snake.transform.position + new Vector3(3, 0, 0);
+        moving.GrabPerson(person.transform);
+        Frames(13);
+        Assert.True(person.GetComponent<AudioSource>().isPlaying);
+        Assert.True(Vector3.Distance(person.transform.position, snake.transform.position) < 0.5f);
+        Frames(10);
+        Assert.True(Vector3.Distance(person.transform.position, snake.transform.position) > 1, "it flies on after the grab");
 
         moving.front = false;
         Input.SetButtonDown("Jump", true);
@@ -92,15 +104,6 @@ public class ScriptTests : EngineTest
         Frames(5);
         Assert.True(body.isKinematic && moving.goBack);
         Assert.NotEqual(before, snake.transform.position);
-
-        var person = new GameObject("Person");
-        person.AddComponent<AudioSource>();
-        person.transform.position = new Vector3(3, 0, 0);
-        moving.front = true;
-        moving.GrabPerson(person.transform);
-        Frames(15);
-        Assert.True(person.GetComponent<AudioSource>().isPlaying);
-        Assert.True(Vector3.Distance(person.transform.position, snake.transform.position) < 0.5f);
     }
 
     [Fact]
