@@ -57,16 +57,15 @@ public class CarpetRenderer : MonoBehaviour
 
         for (int i = 0; i < points.Count; i++)
         {
-            _verts[1 + (i) * 2 - 1] = points[i].Position - new Vector3(Mathf.Sin(points[i].EulerAngles.y * Mathf.Deg2Rad), 0, Mathf.Cos(points[i].EulerAngles.y * Mathf.Deg2Rad)) * CarpetWidth / 2;
-            _verts[1 + (i) * 2] = points[i].Position + new Vector3(Mathf.Sin(points[i].EulerAngles.y * Mathf.Deg2Rad), 0, Mathf.Cos(points[i].EulerAngles.y * Mathf.Deg2Rad)) * CarpetWidth / 2;
+            _verts[i * 2] = points[i].Position - new Vector3(Mathf.Sin(points[i].EulerAngles.y * Mathf.Deg2Rad), 0, Mathf.Cos(points[i].EulerAngles.y * Mathf.Deg2Rad)) * CarpetWidth / 2;
+            _verts[i * 2 + 1] = points[i].Position + new Vector3(Mathf.Sin(points[i].EulerAngles.y * Mathf.Deg2Rad), 0, Mathf.Cos(points[i].EulerAngles.y * Mathf.Deg2Rad)) * CarpetWidth / 2;
         }
 
         m.vertices = _verts;
 
-        int[] tris;
         // Six indices per point, but the loop stops before the last block, so n points give n-1
         // quads; unused entries stay 0 and form degenerate triangles.
-        tris = new int[(int)(6 * points.Count)];
+        int[] tris = new int[6 * points.Count];
 
         if (tris.Length >= 5)
         {
@@ -74,13 +73,13 @@ public class CarpetRenderer : MonoBehaviour
             {
                 // Since i steps by 6, i/3 is 2k, so quad k joins vertices 2k..2k+3 of points k and
                 // k+1.
-                tris[i] = (i) / 3;
-                tris[i + 1] = (i) / 3 + 1;
-                tris[i + 2] = (i) / 3 + 2;
+                tris[i] = i / 3;
+                tris[i + 1] = i / 3 + 1;
+                tris[i + 2] = i / 3 + 2;
 
-                tris[i + 3] = (i) / 3 + 2;
-                tris[i + 4] = (i) / 3 + 1;
-                tris[i + 5] = (i) / 3 + 3;
+                tris[i + 3] = i / 3 + 2;
+                tris[i + 4] = i / 3 + 1;
+                tris[i + 5] = i / 3 + 3;
             }
         }
 
